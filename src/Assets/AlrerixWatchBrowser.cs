@@ -48,7 +48,7 @@ public class AlrerixWatchBrowser : MonoBehaviour
         watchFilesScrollView.gameObject.active = true;
         computerFilesBrowser.gameObject.active = false;
         exploreWatchButtonImage.color = new Color(0,0,0,1);
-        InitFilesFromDir(watchUploader.GetWatchDriveName() + "\\DOC\\");
+        InitFilesFromDir(Path.Combine(watchUploader.GetWatchDriveName(), "DOC"));
     }
     public void HideWatchFiles()
     {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AlrerixOfficeManager : MonoBehaviour
+{
+    public AlrerixTextEditingManager textEditManager;
+    public AlrerixWatchBrowser       watchBrowser;
+}
