@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
 using System;
+using System.IO;
 using TMPro;
 
 public class AlrerixTextEditingManager : MonoBehaviour
@@ -45,11 +46,21 @@ public class AlrerixTextEditingManager : MonoBehaviour
     public void OpenFile(FileInfoScrollItem fileInfo)
     {
         currentEditingfileInfo = fileInfo;
+        //document is a folder - its text is the first file in it
+        FileInfo[] documentFiles = new DirectoryInfo(fileInfo.strFullDirPath).GetFiles();
+        currentEditingTextInput = mainTextInputField;
+        mainTextInputField.text = documentFiles.Length > 0 ? File.ReadAllText(documentFiles[0].FullName) : string.Empty;
     }
 
     public void SaveFile()
     {
-        
+        if(currentEditingfileInfo == null)
+        {
+            return;
+        }
+        FileInfo[] documentFiles = new DirectoryInfo(currentEditingfileInfo.strFullDirPath).GetFiles();
+        string strFilePath = documentFiles.Length > 0 ? documentFiles[0].FullName : Path.Combine(currentEditingfileInfo.strFullDirPath, currentEditingfileInfo.strFileName + ".txt");
+        File.WriteAllText(strFilePath, mainTextInputField.text);
     }
 
     public void BoldSelection()
@@ -158,7 +169,7 @@ public class AlrerixTextEditingManager : MonoBehaviour
         }
         //If cursor set on the closing tag we have to check for openning tag (for example bold tag)
         //If closing tag does NOT exist on the end we can close rest of bold tag (expand search)
-        if((selectionEnd < currentEditingTextInput.text.Length-1) && (currentEditingTextInput.text[selectionEnd + 1] == '<' ))
+        if((selectionEnd < currentEditingTextInput.text.Length-1) && (currentEditingTextInput.text[selectionEnd] == '<' ))
         {
             selectionEnd = currentEditingTextInput.text.IndexOf('>',selectionEnd) + 1;
         }
