@@ -244,10 +244,8 @@ public class AlrerixSpisTresciManager : MonoBehaviour
         inputField.richText = true;
     }
 
-    IEnumerator SelectKurwa()
+    IEnumerator SelectPositionInMainAndPreview()
     {
-        float fLineNormalized = 0.5f;
-
         dravOfficeManager.textEditManager.mainTextInputField.stringPosition = 8900;
         dravOfficeManager.textEditManager.mainTextInputField.Select();
         yield return new WaitForSeconds(1);
