@@ -191,7 +191,6 @@ public class AlrerixTextEditingManager : MonoBehaviour
         {
             int iStartSearchIndex = selectedText.IndexOf(strOpenPart);
             int iEndSearchIndex = selectedText.IndexOf('>',iStartSearchIndex + 1) + 1;
-            string strFoundText =  selectedText.Substring(iStartSearchIndex, iEndSearchIndex - iStartSearchIndex);
             selectedText = selectedText.Remove(iStartSearchIndex, iEndSearchIndex - iStartSearchIndex);
             iOpenningTags++;
         }
@@ -200,7 +199,6 @@ public class AlrerixTextEditingManager : MonoBehaviour
         {
             int iStartSearchIndex = selectedText.IndexOf(strClosePart);
             int iEndSearchIndex = selectedText.IndexOf('>',iStartSearchIndex + 1) + 1;
-            string strFoundText =  selectedText.Substring(iStartSearchIndex, iEndSearchIndex - iStartSearchIndex);
             selectedText = selectedText.Remove(iStartSearchIndex, iEndSearchIndex - iStartSearchIndex);
             iEndSentenceTags++;
         }
