@@ -135,13 +135,13 @@ public class AlrerixTextEditingManager : MonoBehaviour
     }
 
 
-    public void FontSizeChanged(int iFontSize)
+    public void FontSizeChanged(int iFontSizeOption)
     {
-        int fValueInt = int.Parse(dropdownFont.options[iFontSize].text);
+        int iFontSize = int.Parse(dropdownFont.options[iFontSizeOption].text);
 
-        previewTextInputField.textComponent.fontSize                        = fValueInt;
-        mainTextInputField.textComponent.fontSize                           = fValueInt;
-        renderTextInputField.textComponent.fontSize                         = fValueInt;
+        previewTextInputField.textComponent.fontSize                        = iFontSize;
+        mainTextInputField.textComponent.fontSize                           = iFontSize;
+        renderTextInputField.textComponent.fontSize                         = iFontSize;
     }
 
     void AddTextEffect(string strOpenPart, string strClosePart, string strAdded, string strEndAdded)
