@@ -66,23 +66,23 @@ public class AlrerixTextEditingManager : MonoBehaviour
     public void BoldSelection()
     {
         string characterPart = "<color";
-        string charaterEnd = "</color";
+        string characterEnd = "</color";
         string sentenceStart     = characterPart + "=\"red\">";
-        string sentenceEnd       = charaterEnd + "=\"red\">";
+        string sentenceEnd       = characterEnd + "=\"red\">";
         characterPart = "<b";
-        charaterEnd = "</b";
+        characterEnd = "</b";
         sentenceStart     = characterPart + ">";
-        sentenceEnd       = charaterEnd + ">";
-        AddTextEffect(characterPart,charaterEnd,sentenceStart,sentenceEnd);
+        sentenceEnd       = characterEnd + ">";
+        AddTextEffect(characterPart,characterEnd,sentenceStart,sentenceEnd);
     }
 
     public void UnderlineSelection()
     {
         string characterPart = "<color";
-        string charaterEnd = "</color";
+        string characterEnd = "</color";
         string sentenceStart     = characterPart + "=\"green\">";
-        string sentenceEnd       = charaterEnd + "=\"green\">";
-        AddTextEffect(characterPart,charaterEnd,sentenceStart,sentenceEnd);
+        string sentenceEnd       = characterEnd + "=\"green\">";
+        AddTextEffect(characterPart,characterEnd,sentenceStart,sentenceEnd);
     }
 
 
@@ -119,19 +119,19 @@ public class AlrerixTextEditingManager : MonoBehaviour
     public void FontColor(string strColor)
     {
         string characterPart = "<color";
-        string charaterEnd = "</color";
+        string characterEnd = "</color";
         string sentenceStart     = characterPart + "=\"" + strColor + "\">";
-        string sentenceEnd       = charaterEnd + "=\"" + strColor + "\">";
+        string sentenceEnd       = characterEnd + "=\"" + strColor + "\">";
 
-        AddTextEffect(characterPart,charaterEnd,sentenceStart,sentenceEnd);
+        AddTextEffect(characterPart,characterEnd,sentenceStart,sentenceEnd);
     }
     public void FontScale(string strSize)
     {
         string characterPart = "<size";
-        string charaterEnd = "</size";
+        string characterEnd = "</size";
         string sentenceStart     = characterPart + "=" + strSize + ">";
-        string sentenceEnd       = charaterEnd + "=" + strSize + ">";
-        AddTextEffect(characterPart,charaterEnd,sentenceStart,sentenceEnd);
+        string sentenceEnd       = characterEnd + "=" + strSize + ">";
+        AddTextEffect(characterPart,characterEnd,sentenceStart,sentenceEnd);
     }
 
 
@@ -186,13 +186,13 @@ public class AlrerixTextEditingManager : MonoBehaviour
         int selectedStartOfSentenceIndex = selectedText.IndexOf(strAdded);
         bool bTheSameEffect = selectedStartOfSentenceIndex == 0 && selectedEndOfSentenceIndex == selectedText.Length;
 
-        int iOpenningTags = 0;
+        int iOpeningTags = 0;
         while(selectedText.IndexOf(strOpenPart) != -1)
         {
             int iStartSearchIndex = selectedText.IndexOf(strOpenPart);
             int iEndSearchIndex = selectedText.IndexOf('>',iStartSearchIndex + 1) + 1;
             selectedText = selectedText.Remove(iStartSearchIndex, iEndSearchIndex - iStartSearchIndex);
-            iOpenningTags++;
+            iOpeningTags++;
         }
         int iEndSentenceTags = 0;
         while(selectedText.IndexOf(strClosePart) != -1)
@@ -202,11 +202,11 @@ public class AlrerixTextEditingManager : MonoBehaviour
             selectedText = selectedText.Remove(iStartSearchIndex, iEndSearchIndex - iStartSearchIndex);
             iEndSentenceTags++;
         }
-        if(iEndSentenceTags > iOpenningTags)
+        if(iEndSentenceTags > iOpeningTags)
         {
             strAdded = string.Empty;
         }
-        if(iOpenningTags > iEndSentenceTags)
+        if(iOpeningTags > iEndSentenceTags)
         {
             strEndAdded = string.Empty;
         }
