@@ -47,14 +47,14 @@ public class AlrerixWatchBrowser : MonoBehaviour
     {
         watchFilesScrollView.gameObject.active = true;
         computerFilesBrowser.gameObject.active = false;
-        exploreWatchButtonImage.color = new Color(0,0,0,1);
+        exploreWatchButtonImage.color = Color.black;
         InitFilesFromDir(Path.Combine(watchUploader.GetWatchDriveName(), "DOC"));
     }
     public void HideWatchFiles()
     {
         watchFilesScrollView.gameObject.active = false;
         computerFilesBrowser.gameObject.active = true;
-        exploreWatchButtonImage.color = new Color(1,1,1,1);
+        exploreWatchButtonImage.color = Color.white;
     }
 
     public void OpenDirectoryExplorer()
