@@ -31,7 +31,7 @@ public class WatchTests : PlayTest
         Do("click OpenDirectoryExplorer");
         Assert.True(office.watchBrowser.watchFilesScrollView.active);
         Assert.False(office.watchBrowser.computerFilesBrowser.active);
-        Assert.Equal(Color.black, office.watchBrowser.exploreWatchButtonImage.color);
+        Assert.Equal(new Color(0, 0, 0, 1), office.watchBrowser.exploreWatchButtonImage.color);
         FileInfoScrollItem lista = office.watchBrowser.GetCurrentFiles().Single(row => row.strFileName == "Lista");
         Assert.Equal(creationTime.ToShortDateString() + " " + creationTime.ToShortTimeString(), lista.textCreationDate.text);
         Assert.Equal("2KB", lista.textSize.text);
